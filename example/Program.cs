@@ -75,6 +75,8 @@ public class Host
         Engine.Frame();
         Input.Release(screen);
         Engine.Frame();
+        // What the release invokes runs on the next frame.
+        Engine.Frame();
     }
 
     void Drag(float dx, float dy)

@@ -286,9 +286,8 @@ public class Scene
         Render(fadeFrame, "FadeFrame");
         fadeFrame.SetActive(false);
         tutorial.FadeFrame = fadeFrame;
+        // The topic hints 4 to 8 are armed by the game once the basic hints are done.
         tutorial.IS_TUTORIAL_ACTIVE = true;
-        tutorial.IsTut4Step1Active = tutorial.IsTut5Step1Active = tutorial.IsTut6Step1Active = true;
-        tutorial.IsTut7Step1Active = tutorial.IsTut8Step1Active = true;
         tutorial.IsTut9Step1Active = tutorial.IsTut10Step1Active = true;
 
         GameObject rollDices = Make("RollDices", hud.transform, V(0, -4, 10), MenuTextLayer);

@@ -709,6 +709,11 @@ public class GameController : MonoBehaviour
 
     }
 
+    void multyAiRollDice()
+    {
+        RollDices(UnityEngine.Random.Range(1, 7), UnityEngine.Random.Range(1, 7), UnityEngine.Random.Range(1, 7));
+    }
+
     private void AIPlayAtack()
     {
         selectedPawn.AIatack();
@@ -979,6 +984,7 @@ public class GameController : MonoBehaviour
                 }
                 else if (GameState == State.ShootOnGoal)
                 {
+                    goalController.CheatDelayShootOrDefendGoal();
                     deadTime = Time.time + 7;
                     aiPlay++;
                 }

@@ -77,6 +77,7 @@ public class GoalController : MonoBehaviour
 				// In multiplayer the directions come later from MultyAiShootOrDefendGoal or the
 				// cheat delay rather than from here.
 				if (gameController.IsMultyplayerGame) {
+						Invoke ("MultyAiShootOrDefendGoal", Random.Range (0f, 2f));
 						return;
 				}
 
@@ -343,7 +344,7 @@ public class GoalController : MonoBehaviour
 		}
 
 		//F this cheat delay
-		private void CheatDelayShootOrDefendGoal ()
+		public void CheatDelayShootOrDefendGoal ()
 		{
 				if (gameController.playerTurn == gameController.MyPlayer) {
 						// When the local player has the turn the shot gets a random direction,

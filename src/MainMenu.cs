@@ -176,6 +176,11 @@ public class MainMenu : MonoBehaviour {
 		MyAdMob.ShowVideoAd ();
 	}
 
+	void WorldCup(){
+		isTouchReady = false;
+		StartCoroutine (worldCup.ShowWordCupScreen ());
+	}
+
 	void Goals(){
 		StartCoroutine (resetButtons ());
 	}

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>A started program driven through the example's commands, with a look at its objects.</summary>
+public sealed class Play
+{
+    public readonly StringWriter Output = new StringWriter();
+    public readonly Host Host;
+    public readonly string PrefsFile;
+
+    public Play(int seed = 1, bool multiplayer = false, string prefsFile = null, bool tutorialDone = true)
+    {
+        PrefsFile = prefsFile ?? Path.GetTempFileName();
+        if (prefsFile == null)
+            File.WriteAllText(PrefsFile, tutorialDone ? "IS_TUTORIAL_ACTIVE 0\nIsTut4Step1Active 0\nIsTut5Step1Active 0\nIsTut6Step1Active 0\nIsTut7Step1Active 0\nIsTut8Step1Active 0\n" : "");
+        PlayerPrefs.FilePath = PrefsFile;
+        Host = new Host(Output, seed, multiplayer);
+    }
+
+    public GameObject Scripts => Host.Scene.Scripts;
+    public GameController Game => Scripts.GetComponent<GameController>();
+    public T Get<T>() where T : class => Scripts.GetComponent<T>();
+    public Transform Find(string name) => Engine.Objects.First(o => o.name == name).transform;
+    public Pawn Pawn(string name) => Find(name).GetComponent<Pawn>();
+
+    public Play Do(params string[] commands)
+    {
+        foreach (string c in commands) Host.Execute(c);
+        return this;
+    }
+
+    /// <summary>Waits in steps of a tenth of a second until the condition holds; false when time runs out.</summary>
+    public bool WaitFor(Func<bool> condition, float seconds = 30)
+    {
+        for (float t = 0; t < seconds; t += 0.1f)
+        {
+            if (condition()) return true;
+            Host.Execute("wait 0.1");
+        }
+        return condition();
+    }
+
+    /// <summary>From the main menu to the start of a match: a mode, then the goals to win.</summary>
+    public Play StartMatch(string mode = "HUvsAI", int goals = 1)
+    {
+        Do("wait 1.5", "tap NewGame", "wait 1.5", "tap " + mode, "wait 1.5", "tap Goals" + goals);
+        if (!WaitFor(() => Game.IsGameInProgress && !Game.IsGameInAnimation, 20)) throw new Exception("the match did not start\n" + Output);
+        return this;
+    }
+
+    public bool HumanTurn => Game.playerTurn == GameController.Players.Player1 ? !Game.isPlayer1AI : !Game.isPlayer2AI;
+
+    /// <summary>Plays the human side for one step: rolls, moves to the first lit field, shoots, or picks a direction.</summary>
+    public void HumanStep()
+    {
+        GameController game = Game;
+        if (Get<Tutorial>().TutorialTxt.gameObject.activeInHierarchy) Do("tap TutorialText", "wait 0.1");
+        else if (game.GameState == GameController.State.ShootOnGoal && game.isTouchReady)
+        {
+            GoalController goals = Get<GoalController>();
+            GameObject set = goals.Pl1ShootDirections.activeSelf ? goals.Pl1ShootDirections : goals.Pl2ShootDirections;
+            Do(set.activeSelf ? "tap " + set.transform.GetChild(0).name : "wait 0.1");
+        }
+        else if (!HumanTurn) Do("wait 0.1");
+        else if (game.isReadyToRoll && !game.IsGameInAnimation) Do("tap RollDices");
+        else if (game.isTouchReady && GameController.selectedPawn != null && game.GameState == GameController.State.MovingPawns)
+        {
+            Pawn.playableFields f = GameController.selectedPawn.AiFields;
+            Transform target = f.GoalField ?? f.KickFields.FirstOrDefault() ?? f.MoveFields.FirstOrDefault();
+            Do(target != null ? "tap " + target.name : "wait 0.1");
+        }
+        else Do("wait 0.1");
+    }
+
+    public bool Errors => Output.ToString().Contains("Exception");
+}
