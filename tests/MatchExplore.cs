@@ -11,10 +11,18 @@ public class MatchExplore
     [Fact]
     public void Explore()
     {
-        Play p = new Play(seed: 3).StartMatch("HUvsAI", 2);
-        for (int i = 0; i < 6000 && !p.Game.IsWin; i++) { p.HumanStep(); var g = p.Game; if (i % 500 == 0) log.WriteLine($"{Time.time:F1} {g.GameState} turn={g.playerTurn} touch={g.isTouchReady} roll={g.isReadyToRoll} anim={g.IsGameInAnimation} sel={GameController.selectedPawn?.name} act={g.activePawns?.Count}"); }
-        foreach (var go in Engine.Objects) if (go.name == "DefendUpLeft") log.WriteLine(go.transform.parent.name + " " + go.activeInHierarchy + " " + go.layer + " " + go.transform.parent.parent?.name + " " + go.transform.parent.gameObject.activeSelf+ " " + go.transform.parent.parent?.gameObject.activeSelf);
-        log.WriteLine("win " + p.Game.IsWin + " " + p.Game.Pl1Score.text + ":" + p.Game.Pl2Score.text + " t=" + Time.time);
-        log.WriteLine(p.Output.ToString().Substring(Math.Max(0, p.Output.ToString().Length - 3000)));
+        for (int seed = 1; seed <= 8; seed++)
+        {
+            Play p = new Play(seed).StartMatch("HUvsAI", 1);
+            string s = seed + " p1ball=" + p.Game.isPlayer1Ball;
+            if (p.Game.isPlayer1Ball)
+            {
+                p.Do("tap RollDices");
+                p.WaitFor(() => p.Game.GameState == GameController.State.MovingPawns && p.Game.isTouchReady, 20);
+                foreach (var t in p.Game.Player1) s += " " + t.name + "=" + t.GetComponent<Pawn>().diceNumber + "/" + t.GetComponent<Pawn>().AiFields.MoveFields.Count + "k" + t.GetComponent<Pawn>().AiFields.KickFields.Count;
+                s += " sel=" + GameController.selectedPawn.name;
+            }
+            log.WriteLine(s);
+        }
     }
 }

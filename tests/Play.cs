@@ -76,3 +76,25 @@ public sealed class Play
 
     public bool Errors => Output.ToString().Contains("Exception");
 }
+
+public static class PlayExtensions
+{
+    /// <summary>Puts a pawn on a field, as a board position to play from.</summary>
+    public static Play Place(this Play p, string pawn, string field)
+    {
+        Transform t = p.Find(pawn);
+        t.parent = Board.Fields[field];
+        t.localPosition = Vector3.zero;
+        return p;
+    }
+
+    /// <summary>Rolls for the side on turn and waits for its move phase.</summary>
+    public static Play Roll(this Play p)
+    {
+        p.Do("tap RollDices");
+        if (!p.WaitFor(() => p.Game.GameState == GameController.State.MovingPawns && p.Game.isTouchReady, 20)) throw new System.Exception("no move phase\n" + p.Output);
+        return p;
+    }
+
+    public static string Material(this Play p, string field) => Board.Fields[field].GetComponent<Renderer>().enabled ? Board.Fields[field].GetComponent<Renderer>().material.name : "hidden";
+}
