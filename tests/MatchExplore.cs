@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -11,18 +12,11 @@ public class MatchExplore
     [Fact]
     public void Explore()
     {
-        for (int seed = 1; seed <= 8; seed++)
-        {
-            Play p = new Play(seed).StartMatch("HUvsAI", 1);
-            string s = seed + " p1ball=" + p.Game.isPlayer1Ball;
-            if (p.Game.isPlayer1Ball)
-            {
-                p.Do("tap RollDices");
-                p.WaitFor(() => p.Game.GameState == GameController.State.MovingPawns && p.Game.isTouchReady, 20);
-                foreach (var t in p.Game.Player1) s += " " + t.name + "=" + t.GetComponent<Pawn>().diceNumber + "/" + t.GetComponent<Pawn>().AiFields.MoveFields.Count + "k" + t.GetComponent<Pawn>().AiFields.KickFields.Count;
-                s += " sel=" + GameController.selectedPawn.name;
-            }
-            log.WriteLine(s);
-        }
+        Play p = new Play(4).StartMatch("HUvsHU").Place("Blue2", "3.7").Roll();
+        p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap DefendUpLeft", "wait 2", "tap TutorialText", "wait 3", "tap DefendDownRight", "wait 5");
+        for (int i = 0; i < 40; i++) {
+        var g = p.Game; log.WriteLine($"{Time.time:F1} {g.GameState} turn={g.playerTurn} touch={g.isTouchReady} roll={g.isReadyToRoll} anim={g.IsGameInAnimation} done={g.Done} {g.Pl1Score.text}:{g.Pl2Score.text} " + string.Join(" ", g.Player1.Concat(g.Player2).Select(t => t.name + "@" + t.parent.name)));
+        p.Do("wait 1"); }
+        log.WriteLine(p.Output.ToString());
     }
 }

@@ -99,7 +99,207 @@ public class MatchTests
         Assert.False(victim.isPlayable);
         Assert.True(victim.IsRolling);
         Assert.Equal(0, victim.transform.parent.childCount - 1);
-        Assert.Contains(victim.transform.parent, p.Get<Board>().dice3(int.Parse(kick.name.Split('.')[0]), int.Parse(kick.name.Split('.')[1])));
+        Assert.True(p.Get<Board>().dice3(int.Parse(kick.name.Split('.')[0]), int.Parse(kick.name.Split('.')[1])).Contains(victim.transform.parent));
         Assert.False(p.Errors);
+    }
+}
+
+public class MatchPlayTests
+{
+    const int Blue2Rolls6 = 2, Blue2Rolls3 = 4, Blue2CanTackleTheCarrier = 1;
+
+    static Transform Ball(Play p) => p.Get<BallController>().Ball;
+
+    static void FinishHumanTurn(Play p)
+    {
+        for (int i = 0; i < 600 && p.Game.playerTurn == GameController.Players.Player1 && !p.Game.IsWin; i++) p.HumanStep();
+    }
+
+    [Fact]
+    public void TackleOnTheCarrierTakesTheBallAndTheVictimSkipsItsRoll()
+    {
+        Play p = new Play(Blue2CanTackleTheCarrier).StartMatch();
+        Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player1 && p.Game.isReadyToRoll, 60));
+        p.Roll().Do("tap Blue2", "wait 0.5");
+        Pawn red2 = p.Pawn("Red2");
+        Assert.True(red2.ballIsMine);
+        Assert.Equal("Kick", p.Material(red2.transform.parent.name));
+        p.Do("tap " + red2.transform.parent.name, "wait 3");
+        Assert.True(p.Pawn("Blue2").ballIsMine && !red2.ballIsMine);
+        Assert.Same(p.Find("Blue2"), Ball(p).parent);
+        Assert.All(p.Game.Player1, t => Assert.True(t.GetComponent<Pawn>().IsAtacking));
+        Assert.All(p.Game.Player2, t => Assert.False(t.GetComponent<Pawn>().IsAtacking));
+        FinishHumanTurn(p);
+        Assert.True(p.WaitFor(() => p.Game.GameState == GameController.State.MovingPawns, 30));
+        Assert.False(red2.DiceModel.parent.gameObject.activeSelf);
+        Assert.False(p.Game.activePawns.Contains(red2));
+        Assert.True(red2.IsRolling);
+        Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player1, 60));
+        FinishHumanTurn(p);
+        Assert.True(p.WaitFor(() => !red2.IsRolling, 5));
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
+    public void PassGoesToALitTeammateTwiceAtMost()
+    {
+        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        BallController ball = p.Get<BallController>();
+        p.Do("tap Blue2", "wait 0.2");
+        Assert.True(ball.isSellected);
+        Assert.Equal("PassBall", p.Material("11.4"));
+        p.Do("tap Blue2", "wait 0.2");
+        Assert.False(ball.isSellected);
+        Assert.Equal("Playable", p.Material(p.Pawn("Blue2").AiFields.MoveFields[0].name));
+        p.Do("tap Blue2", "tap Blue1", "wait 2");
+        Assert.Same(p.Find("Blue1"), Ball(p).parent);
+        Assert.True(p.Pawn("Blue1").ballIsMine && !p.Pawn("Blue2").ballIsMine);
+        p.Do("tap Blue1", "tap Blue1", "tap Blue3", "wait 2");
+        Assert.Same(p.Find("Blue3"), Ball(p).parent);
+        p.Do("tap Blue3", "tap Blue3", "wait 0.2");
+        Assert.False(ball.isSellected);
+        Assert.Equal(2, ball.numberOfPases);
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
+    public void ShotOnALitGoalFieldEndsInASaveOrAGoal()
+    {
+        Play p = new Play(Blue2Rolls3).StartMatch().Place("Blue2", "3.7").Roll();
+        Assert.Equal("GoalPlayable", p.Material("0.7"));
+        p.Do("tap 0.7", "wait 1");
+        Assert.Equal(GameController.State.ShootOnGoal, p.Game.GameState);
+        Assert.True(p.Get<GoalController>().Pl2ShootDirections.activeSelf);
+        Assert.True(Vector3.Distance(p.Find("Main Camera").position, p.Find("Pl1ShootCamera1").position) < 0.01f);
+        Assert.True(p.WaitFor(() => p.Get<Tutorial>().TutorialTxt.gameObject.activeSelf, 2));
+        p.Do("wait 1", "tap TutorialText", "wait 3", "tap DefendUpLeft", "wait 5");
+        Pawn keeper = p.Pawn("Red1");
+        Assert.True(p.Game.Pl1Score.text == "1" || keeper.ballIsMine);
+        Assert.False(p.Errors);
+    }
+
+    static Play ShootInHumanMatch(string dive)
+    {
+        Play p = new Play(Blue2Rolls3).StartMatch("HUvsHU", 2).Place("Blue2", "3.7").Roll();
+        p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap DefendUpLeft", "wait 2", "tap TutorialText", "wait 3", "tap " + dive, "wait 5");
+        return p;
+    }
+
+    [Fact]
+    public void TheSameDirectionIsASaveAnotherIsAGoal()
+    {
+        Play save = ShootInHumanMatch("DefendUpLeft");
+        Assert.True(save.Pawn("Red1").ballIsMine);
+        Assert.Equal("0", save.Game.Pl1Score.text);
+        Assert.Same(save.Find("Red1"), Ball(save).parent);
+        Assert.NotEqual("Blue2", GameController.selectedPawn.name);
+        Play goal = ShootInHumanMatch("DefendDownRight");
+        Assert.Equal("1", goal.Game.Pl1Score.text);
+        Assert.True(goal.WaitFor(() => goal.Game.isReadyToRoll, 20));
+        Assert.Equal("9.7", goal.Find("Blue2").parent.name);
+        Assert.Same(goal.Find("Red2"), Ball(goal).parent);
+        Assert.False(save.Errors || goal.Errors);
+    }
+
+    [Fact]
+    public void AiWinsAtExactlyTheGoalsAndCallMenuEndsTheMatch()
+    {
+        Play p = new Play(3).StartMatch("HUvsAI", 2);
+        for (int i = 0; i < 20000 && p.Game.Pl2Score.text == "0"; i++) p.HumanStep();
+        Assert.Equal("1", p.Game.Pl2Score.text);
+        Assert.False(p.Game.IsWin);
+        for (int i = 0; i < 20000 && !p.Game.IsWin; i++) p.HumanStep();
+        Assert.Equal("2", p.Game.Pl2Score.text);
+        Transform place = p.Find("WinCameraPlace");
+        Assert.Same(place, p.Find("Main Camera").parent);
+        Quaternion before = place.rotation;
+        p.Do("wait 6");
+        Assert.True(Quaternion.Angle(before, place.rotation) > 1f);
+        Assert.True(p.WaitFor(() => p.Game.Player2.Any(t => t.GetComponentsInChildren<PawnAnimation>()[0].GetComponent<Animation>().isPlaying), 6));
+        p.Do("tap CallMenu", "wait 4");
+        Assert.False(p.Game.IsGameInProgress);
+        Assert.Contains("Ad: video", p.Output.ToString());
+        Assert.True(p.Find("NewGame").gameObject.activeSelf && p.Get<MainMenu>().isTouchReady);
+        Assert.Null(p.Find("Main Camera").parent);
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
+    public void PauseWaitsForTheDiceAndContinueResumesThem()
+    {
+        Play p = new Play(Blue2Rolls6).StartMatch();
+        p.Do("tap RollDices", "wait 0.2", "tap CallMenu", "wait 4");
+        Assert.True(p.Game.IsMenuCalled);
+        Assert.Equal(GameController.State.RollingDices, p.Game.GameState);
+        Assert.Same(p.Find("Rotor"), p.Find("BallMenu").parent);
+        Assert.True(p.Find("GameContinue").GetComponent<Collider>().enabled);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(180, 0, 0), p.Find("GamePause").rotation) < 0.1f);
+        p.Do("tap GameContinue");
+        Assert.True(p.WaitFor(() => p.Game.GameState == GameController.State.MovingPawns && p.Game.isTouchReady, 20));
+        Assert.Equal(new[] { 1, 6, 3 }, p.Game.Player1.Select(t => t.GetComponent<Pawn>().diceNumber));
+        Assert.True(p.Find("CallMenu").GetComponent<Collider>().enabled);
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
+    public void CameraFollowsAndTheHudAndFiguresFaceTheViewer()
+    {
+        Play p = new Play(Blue2Rolls6).StartMatch().Roll().Do("wait 1");
+        Transform camera = p.Find("Main Camera"), blue2 = p.Find("Blue2");
+        Vector3 expected = new Vector3((blue2.position.x + 7) / 14 * 7 - 3.5f, 20, blue2.position.z * 0.5f);
+        Assert.True(Vector3.Distance(expected, camera.position) < 0.01f);
+        float edge = p.Host.Scene.HudCamera.aspect * 5 - 0.2f;
+        Assert.Equal(-edge, p.Find("Pl1Score").localPosition.x, 3);
+        Assert.Equal(edge, p.Find("Pl2Score").localPosition.x, 3);
+        Transform figure = blue2.Find("MovementAnim").Find("Figure");
+        Vector3 toCamera = camera.position - figure.position;
+        toCamera.y = 0;
+        Assert.True(Vector3.Dot(figure.forward, toCamera.normalized) > 0.999f);
+        Transform billboard = blue2.Find("Billboard");
+        Assert.True(Vector3.Dot(billboard.forward, (camera.position - billboard.position).normalized) > 0.999f);
+        Transform shadow = blue2.GetComponent<Pawn>().Shadow.transform;
+        Assert.Null(shadow.parent);
+        Vector3 offset = shadow.position - blue2.position;
+        p.Do("tap " + blue2.GetComponent<Pawn>().AiFields.MoveFields[0].name, "wait 3");
+        Assert.True(Vector3.Distance(offset, shadow.position - blue2.position) < 0.01f);
+        Assert.True(Mathf.Abs(shadow.position.y - 0.01f) < 0.001f);
+    }
+
+    [Fact]
+    public void TestComponentKnocksItsPawnDownAfterOneSecond()
+    {
+        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        Pawn red1 = p.Pawn("Red1");
+        Transform field = red1.transform.parent;
+        new GameObject("Test").AddComponent<Test>().pawn = red1;
+        p.Do("wait 0.9");
+        Assert.True(red1.isPlayable);
+        p.Do("wait 1");
+        Assert.False(red1.isPlayable);
+        Assert.True(red1.IsRolling);
+        Assert.NotSame(field, red1.transform.parent);
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
+    public void NoMoveOverAnotherPawn()
+    {
+        Play p = new Play(Blue2Rolls6).StartMatch().Place("Blue1", "8.7").Roll();
+        Pawn blue2 = p.Pawn("Blue2");
+        Assert.True(blue2.SelectedFields[5].Contains(Board.Fields["3.7"]));
+        Assert.False(blue2.AiFields.MoveFields.Contains(Board.Fields["3.7"]));
+        Assert.NotEqual("Playable", p.Material("3.7"));
+        Assert.NotEmpty(blue2.AiFields.MoveFields);
+    }
+
+    [Fact]
+    public void TurnSkipsASideWithNoPlayablePawn()
+    {
+        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        foreach (Transform red in p.Game.Player2) red.GetComponent<Pawn>().isPlayable = false;
+        FinishHumanTurn(p);
+        Assert.True(p.WaitFor(() => p.Game.isReadyToRoll, 10));
+        Assert.Equal(GameController.Players.Player1, p.Game.playerTurn);
+        Assert.All(p.Game.Player2, t => Assert.True(t.GetComponent<Pawn>().isPlayable));
     }
 }

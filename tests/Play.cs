@@ -10,11 +10,13 @@ public sealed class Play
     public readonly Host Host;
     public readonly string PrefsFile;
 
-    public Play(int seed = 1, bool multiplayer = false, string prefsFile = null, bool tutorialDone = true)
+    public const string TutorialDone = "IS_TUTORIAL_ACTIVE 0\nIsTut4Step1Active 0\nIsTut5Step1Active 0\nIsTut6Step1Active 0\nIsTut7Step1Active 0\nIsTut8Step1Active 0\n";
+
+    /// <summary>Starts the program with the given saved preferences, or with an existing preferences file.</summary>
+    public Play(int seed = 1, bool multiplayer = false, string prefs = TutorialDone, string prefsFile = null)
     {
         PrefsFile = prefsFile ?? Path.GetTempFileName();
-        if (prefsFile == null)
-            File.WriteAllText(PrefsFile, tutorialDone ? "IS_TUTORIAL_ACTIVE 0\nIsTut4Step1Active 0\nIsTut5Step1Active 0\nIsTut6Step1Active 0\nIsTut7Step1Active 0\nIsTut8Step1Active 0\n" : "");
+        if (prefsFile == null) File.WriteAllText(PrefsFile, prefs);
         PlayerPrefs.FilePath = PrefsFile;
         Host = new Host(Output, seed, multiplayer);
     }
@@ -64,11 +66,11 @@ public sealed class Play
             Do(set.activeSelf ? "tap " + set.transform.GetChild(0).name : "wait 0.1");
         }
         else if (!HumanTurn) Do("wait 0.1");
-        else if (game.isReadyToRoll && !game.IsGameInAnimation) Do("tap RollDices");
+        else if (game.isReadyToRoll && game.BtnRollDices.activeSelf) Do("tap RollDices");
         else if (game.isTouchReady && GameController.selectedPawn != null && game.GameState == GameController.State.MovingPawns)
         {
             Pawn.playableFields f = GameController.selectedPawn.AiFields;
-            Transform target = f.GoalField ?? f.KickFields.FirstOrDefault() ?? f.MoveFields.FirstOrDefault();
+            Transform target = f.GoalField ?? f.MoveFields.FirstOrDefault() ?? f.KickFields.FirstOrDefault();
             Do(target != null ? "tap " + target.name : "wait 0.1");
         }
         else Do("wait 0.1");
