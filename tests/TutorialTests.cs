@@ -50,8 +50,10 @@ public class TutorialTests
         Play first = FirstHints();
         Play next = new Play(Blue2Rolls6, prefsFile: first.PrefsFile).StartMatch();
         next.Do("tap RollDices");
-        Assert.True(next.WaitFor(() => next.Game.GameState == GameController.State.MovingPawns && next.Game.isTouchReady, 20));
-        Assert.Null(Hint(next));
+        bool basicHint = false;
+        Assert.True(next.WaitFor(() => { basicHint |= Hint(next) != null && !Hint(next).StartsWith("to pass"); return next.Game.GameState == GameController.State.MovingPawns; }, 20));
+        next.Do("wait 3");
+        Assert.False(basicHint || Hint(next) != null && !Hint(next).StartsWith("to pass"));
         Assert.False(next.Get<Tutorial>().IS_TUTORIAL_ACTIVE);
         Play multiplayer = new Play(Blue2Rolls6, true, "", null).StartMatch();
         Tutorial off = multiplayer.Get<Tutorial>();
