@@ -4,16 +4,13 @@ using Xunit;
 
 public class MatchTests
 {
-    // Seeds whose coin gives Player1, the human side in HUvsAI, the ball: with seed 2 Blue1, Blue2 and
-    // Blue3 roll 1, 6 and 3; with seed 4 they roll 4, 3 and 6.
-    const int Blue2Rolls6 = 2, Blue3Rolls6 = 4;
 
     static Transform Ball(Play p) => p.Get<BallController>().Ball;
 
     [Fact]
     public void NewMatchStartsFromTheCoinToss()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch("HUvsAI", 3);
+        Play p = new Play(Play.Blue2Rolls6).StartMatch("HUvsAI", 3);
         Assert.Equal(3, p.Game.WiningGoals);
         Assert.True(p.Game.isPlayer2AI && !p.Game.isPlayer1AI);
         Assert.Equal(new[] { "0", "0" }, new[] { p.Game.Pl1Score.text, p.Game.Pl2Score.text });
@@ -29,7 +26,7 @@ public class MatchTests
     [Fact]
     public void DiceGiveEachPawnARollAndLightTheFields()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch();
         Assert.True(p.Game.isReadyToRoll);
         p.Roll();
         Dice dice = p.Get<Dice>();
@@ -50,7 +47,7 @@ public class MatchTests
     [Fact]
     public void MovesPassTheTurnAndIgnoreUnlitFieldsAndTheOtherSide()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll();
         Pawn blue2 = p.Pawn("Blue2");
         p.Do("tap 8.7", "tap Red2", "wait 1");
         Assert.Equal("9.7", blue2.transform.parent.name);
@@ -74,7 +71,7 @@ public class MatchTests
     [Fact]
     public void SwitchSelectsAnotherPawnWithMovesOnly()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll();
         p.Do("tap Blue3", "wait 0.5");
         Assert.Equal("Blue3", GameController.selectedPawn.name);
         Assert.Equal("Range", p.Material(p.Pawn("Blue2").AiFields.MoveFields[0].name));
@@ -89,7 +86,7 @@ public class MatchTests
     [Fact]
     public void TackleKnocksThePawnThreeRingsAwayAndItSkipsARoll()
     {
-        Play p = new Play(Blue3Rolls6).StartMatch().Roll();
+        Play p = new Play(Play.Blue3Rolls6).StartMatch().Roll();
         p.Do("tap Blue3", "wait 0.5");
         Transform kick = p.Pawn("Blue3").AiFields.KickFields.First();
         Pawn victim = kick.GetChild(0).GetComponent<Pawn>();
@@ -106,7 +103,6 @@ public class MatchTests
 
 public class MatchPlayTests
 {
-    const int Blue2Rolls6 = 2, Blue2Rolls3 = 4, Blue2CanTackleTheCarrier = 1;
 
     static Transform Ball(Play p) => p.Get<BallController>().Ball;
 
@@ -118,7 +114,7 @@ public class MatchPlayTests
     [Fact]
     public void TackleOnTheCarrierTakesTheBallAndTheVictimSkipsItsRoll()
     {
-        Play p = new Play(Blue2CanTackleTheCarrier).StartMatch();
+        Play p = new Play(Play.Blue2CanTackleTheCarrier).StartMatch();
         Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player1 && p.Game.isReadyToRoll, 60));
         p.Roll().Do("tap Blue2", "wait 0.5");
         Pawn red2 = p.Pawn("Red2");
@@ -143,7 +139,7 @@ public class MatchPlayTests
     [Fact]
     public void PassGoesToALitTeammateTwiceAtMost()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll();
         BallController ball = p.Get<BallController>();
         p.Do("tap Blue2", "wait 0.2");
         Assert.True(ball.isSellected);
@@ -165,7 +161,7 @@ public class MatchPlayTests
     [Fact]
     public void ShotOnALitGoalFieldEndsInASaveOrAGoal()
     {
-        Play p = new Play(Blue2Rolls3).StartMatch().Place("Blue2", "3.7").Roll();
+        Play p = new Play(Play.Blue2Rolls3).StartMatch().Place("Blue2", "3.7").Roll();
         Assert.Equal("GoalPlayable", p.Material("0.7"));
         p.Do("tap 0.7", "wait 1");
         Assert.Equal(GameController.State.ShootOnGoal, p.Game.GameState);
@@ -180,7 +176,7 @@ public class MatchPlayTests
 
     static Play ShootInHumanMatch(string dive)
     {
-        Play p = new Play(Blue2Rolls3).StartMatch("HUvsHU", 2).Place("Blue2", "3.7").Roll();
+        Play p = new Play(Play.Blue2Rolls3).StartMatch("HUvsHU", 2).Place("Blue2", "3.7").Roll();
         p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap DefendUpLeft", "wait 2", "tap TutorialText", "wait 3", "tap " + dive, "wait 5");
         return p;
     }
@@ -227,7 +223,7 @@ public class MatchPlayTests
     [Fact]
     public void PauseWaitsForTheDiceAndContinueResumesThem()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch();
         p.Do("tap RollDices", "wait 0.2", "tap CallMenu", "wait 4");
         Assert.True(p.Game.IsMenuCalled);
         Assert.Equal(GameController.State.RollingDices, p.Game.GameState);
@@ -244,7 +240,7 @@ public class MatchPlayTests
     [Fact]
     public void CameraFollowsAndTheHudAndFiguresFaceTheViewer()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Roll().Do("wait 1");
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll().Do("wait 1");
         Transform camera = p.Find("Main Camera"), blue2 = p.Find("Blue2");
         Vector3 expected = new Vector3((blue2.position.x + 7) / 14 * 7 - 3.5f, 20, blue2.position.z * 0.5f);
         Assert.True(Vector3.Distance(expected, camera.position) < 0.01f);
@@ -268,7 +264,7 @@ public class MatchPlayTests
     [Fact]
     public void TestComponentKnocksItsPawnDownAfterOneSecond()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll();
         Pawn red1 = p.Pawn("Red1");
         Transform field = red1.transform.parent;
         new GameObject("Test").AddComponent<Test>().pawn = red1;
@@ -284,7 +280,7 @@ public class MatchPlayTests
     [Fact]
     public void NoMoveOverAnotherPawn()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Place("Blue1", "8.7").Roll();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Place("Blue1", "8.7").Roll();
         Pawn blue2 = p.Pawn("Blue2");
         Assert.True(blue2.SelectedFields[5].Contains(Board.Fields["3.7"]));
         Assert.False(blue2.AiFields.MoveFields.Contains(Board.Fields["3.7"]));
@@ -295,7 +291,7 @@ public class MatchPlayTests
     [Fact]
     public void TurnSkipsASideWithNoPlayablePawn()
     {
-        Play p = new Play(Blue2Rolls6).StartMatch().Roll();
+        Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll();
         foreach (Transform red in p.Game.Player2) red.GetComponent<Pawn>().isPlayable = false;
         FinishHumanTurn(p);
         Assert.True(p.WaitFor(() => p.Game.isReadyToRoll, 10));

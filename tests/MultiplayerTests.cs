@@ -4,12 +4,11 @@ using Xunit;
 
 public class MultiplayerTests
 {
-    const int Blue2Rolls6 = 2, Blue2Rolls3 = 4;
 
     [Fact]
     public void AiSideRollsAndMovesAfterTheLocalPlayer()
     {
-        Play p = new Play(Blue2Rolls6, multiplayer: true).StartMatch().Roll();
+        Play p = new Play(Play.Blue2Rolls6, multiplayer: true).StartMatch().Roll();
         string[] before = p.Game.Player2.Select(t => t.parent.name).ToArray();
         for (int i = 0; i < 600 && p.Game.playerTurn == GameController.Players.Player1; i++) p.HumanStep();
         Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player1 && p.Game.isReadyToRoll, 40));
@@ -20,7 +19,7 @@ public class MultiplayerTests
 
     static Play Shot(bool tapDirection)
     {
-        Play p = new Play(Blue2Rolls3, multiplayer: true).StartMatch("HUvsAI", 2).Place("Blue2", "3.7").Roll();
+        Play p = new Play(Play.Blue2Rolls3, multiplayer: true).StartMatch("HUvsAI", 2).Place("Blue2", "3.7").Roll();
         p.Do("tap 0.7", "wait 1");
         if (tapDirection) p.Do("tap DefendDownLeft");
         Assert.True(p.WaitFor(() => p.Game.Pl1Score.text == "1" || p.Pawn("Red1").ballIsMine, 15));

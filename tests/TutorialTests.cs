@@ -4,7 +4,6 @@ using Xunit;
 
 public class TutorialTests
 {
-    const int Blue2Rolls6 = 2, Blue2Rolls3 = 4, Blue2CanTackleTheCarrier = 1;
 
     static string Hint(Play p) => p.Get<Tutorial>().TutorialTxt.gameObject.activeSelf ? p.Get<Tutorial>().TutorialTxt.text : null;
 
@@ -15,7 +14,7 @@ public class TutorialTests
 
     static Play FirstHints(string prefsFile = null)
     {
-        Play p = new Play(Blue2Rolls6, prefs: "", prefsFile: prefsFile).StartMatch();
+        Play p = new Play(Play.Blue2Rolls6, prefs: "", prefsFile: prefsFile).StartMatch();
         p.Do("tap RollDices");
         Assert.True(WaitForHint(p, "the die number"));
         Dismiss(p);
@@ -48,14 +47,14 @@ public class TutorialTests
     public void FinishedTopicsDoNotShowInTheNextStart()
     {
         Play first = FirstHints();
-        Play next = new Play(Blue2Rolls6, prefsFile: first.PrefsFile).StartMatch();
+        Play next = new Play(Play.Blue2Rolls6, prefsFile: first.PrefsFile).StartMatch();
         next.Do("tap RollDices");
         bool basicHint = false;
         Assert.True(next.WaitFor(() => { basicHint |= Hint(next) != null && !Hint(next).StartsWith("to pass"); return next.Game.GameState == GameController.State.MovingPawns; }, 20));
         next.Do("wait 3");
         Assert.False(basicHint || Hint(next) != null && !Hint(next).StartsWith("to pass"));
         Assert.False(next.Get<Tutorial>().IS_TUTORIAL_ACTIVE);
-        Play multiplayer = new Play(Blue2Rolls6, true, "", null).StartMatch();
+        Play multiplayer = new Play(Play.Blue2Rolls6, true, "", null).StartMatch();
         Tutorial off = multiplayer.Get<Tutorial>();
         Assert.False(off.IS_TUTORIAL_ACTIVE || off.IsTut4Step1Active || off.IsTut5Step1Active || off.IsTut6Step1Active || off.IsTut7Step1Active || off.IsTut8Step1Active);
     }
@@ -65,7 +64,7 @@ public class TutorialTests
     [Fact]
     public void BlockedFieldShowsTheNoJumpHintFirst()
     {
-        Play p = new Play(Blue2Rolls6, prefs: Only + "IsTut5Step1Active 1\nIsTut6Step1Active 1\nIsTut7Step1Active 1\nIsTut8Step1Active 1\n").StartMatch().Place("Blue1", "8.7");
+        Play p = new Play(Play.Blue2Rolls6, prefs: Only + "IsTut5Step1Active 1\nIsTut6Step1Active 1\nIsTut7Step1Active 1\nIsTut8Step1Active 1\n").StartMatch().Place("Blue1", "8.7");
         p.Do("tap RollDices");
         Assert.True(WaitForHint(p, "You can’t move"));
         Assert.False(Board.Fields["3.7"].gameObject.activeSelf && Board.Fields["3.7"].GetComponent<Renderer>().enabled);
@@ -78,7 +77,7 @@ public class TutorialTests
     [Fact]
     public void TackleOnTheCarrierShowsTheStealHintBeforeTheKnockDownHint()
     {
-        Play p = new Play(Blue2CanTackleTheCarrier, prefs: Only + "IsTut5Step1Active 0\nIsTut6Step1Active 1\nIsTut7Step1Active 1\nIsTut8Step1Active 0\n").StartMatch();
+        Play p = new Play(Play.Blue2CanTackleTheCarrier, prefs: Only + "IsTut5Step1Active 0\nIsTut6Step1Active 1\nIsTut7Step1Active 1\nIsTut8Step1Active 0\n").StartMatch();
         Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player1 && p.Game.isReadyToRoll, 60));
         p.Roll().Do("tap Blue2");
         Assert.True(WaitForHint(p, "To steal the ball"));
@@ -91,7 +90,7 @@ public class TutorialTests
     [Fact]
     public void ReachableGoalShowsTheShotHint()
     {
-        Play p = new Play(Blue2Rolls3, prefs: Only + "IsTut5Step1Active 0\nIsTut6Step1Active 0\nIsTut7Step1Active 0\nIsTut8Step1Active 1\n").StartMatch().Place("Blue2", "3.7");
+        Play p = new Play(Play.Blue2Rolls3, prefs: Only + "IsTut5Step1Active 0\nIsTut6Step1Active 0\nIsTut7Step1Active 0\nIsTut8Step1Active 1\n").StartMatch().Place("Blue2", "3.7");
         p.Do("tap RollDices");
         Assert.True(WaitForHint(p, "Click on this field"));
         Dismiss(p);
