@@ -950,7 +950,8 @@ public class GameController : MonoBehaviour
     int aiPlay;
     /// <summary>
     /// In multiplayer, ten seconds with no tap shows the roll button, and seven seconds idle in the
-    /// move phase plays the pawn by AI. Each such action counts in aiPlay.
+    /// move phase plays the pawn by AI, or in a shot picks the direction. Each such action counts in
+    /// aiPlay.
     /// </summary>
     IEnumerator cheatDelay()
     {

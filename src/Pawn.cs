@@ -626,7 +626,8 @@ public class Pawn : MonoBehaviour {
         foreach (Transform item in gameController.Player2) {
             item.GetComponent<Pawn>().PawnCollider.GetComponent<Collider>().enabled = true;
         }
-        // A saved shot gives the keeper the ball and ends the turn. Otherwise a goal is scored.
+        // A saved shot gives the keeper the ball and ends the shooter's move, and the side's move
+        // phase goes on. Otherwise a goal is scored.
         if (isDefended) {           
             ballIsMine = true;
             Ball.parent.parent = transform;
@@ -635,6 +636,7 @@ public class Pawn : MonoBehaviour {
             Ball.localPosition = new Vector3(0f, 1.25f, 0f);
             Ball.localEulerAngles = new Vector3(270f, 0, 0);
             SetUpAIBehavior();
+            gameController.GameState = GameController.State.MovingPawns;
             gameController.isPlayerFinishedTurn();
         }
         else {

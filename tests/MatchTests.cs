@@ -189,6 +189,9 @@ public class MatchPlayTests
         Assert.Equal("0", save.Game.Pl1Score.text);
         Assert.Same(save.Find("Red1"), Ball(save).parent);
         Assert.NotEqual("Blue2", GameController.selectedPawn.name);
+        // After a save the side plays on; a pause there resumes its move phase.
+        save.Do("tap CallMenu", "wait 4", "tap GameContinue");
+        Assert.True(save.WaitFor(() => save.Game.isTouchReady, 10));
         Play goal = ShootInHumanMatch("DefendDownRight");
         Assert.Equal("1", goal.Game.Pl1Score.text);
         Assert.True(goal.WaitFor(() => goal.Game.isReadyToRoll, 20));
