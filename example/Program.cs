@@ -111,8 +111,10 @@ public class Host
             if (text != null && Vector3.Dot(go.transform.forward, camera.transform.forward) < 0.1f) continue;
             Renderer renderer = go.GetComponent<Renderer>();
             string what;
-            if (text != null) what = "\"" + text.text.Replace("\n", " ") + "\"";
-            else if (renderer != null && renderer.enabled) what = renderer is SpriteRenderer sprite && sprite.sprite != null ? sprite.sprite.name : renderer.material.name;
+            // A text or sprite faded to alpha 0 is not drawn.
+            if (text != null && text.color.a > 0f) what = "\"" + text.text.Replace("\n", " ") + "\"";
+            else if (text == null && renderer != null && renderer.enabled && !(renderer is SpriteRenderer faded && faded.color.a <= 0f))
+                what = renderer is SpriteRenderer sprite && sprite.sprite != null ? sprite.sprite.name : renderer.material.name;
             else continue;
             if (go.name == "Dice") what += " " + Face(dice, go.transform);
             output.WriteLine(Path(go.transform) + ": " + what);
