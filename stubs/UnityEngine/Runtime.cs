@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float frameTime)
@@ -19,27 +18,25 @@ namespace UnityEngine
             frameCount++;
             deltaTime = frameTime * timeScale;
             time += deltaTime;
-            unscaledTime += frameTime;
         }
 
-        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; unscaledTime = 0f; frameCount = 0; }
+        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; frameCount = 0; }
     }
 
     public static class Input
     {
-        static bool down, up, held;
+        static bool down, up;
         public static Vector3 mousePosition { get; set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
 
         /// <summary>The host presses the button; it reads as down during the next frame.</summary>
-        public static void Press(Vector3 position) { mousePosition = position; down = held = true; }
+        public static void Press(Vector3 position) { mousePosition = position; down = true; }
         /// <summary>The host releases the button; it reads as up during the next frame.</summary>
-        public static void Release(Vector3 position) { mousePosition = position; up = true; held = false; }
+        public static void Release(Vector3 position) { mousePosition = position; up = true; }
 
         internal static void EndFrame() { down = up = false; }
-        internal static void Reset() { down = up = held = false; mousePosition = Vector3.zero; }
+        internal static void Reset() { down = up = false; mousePosition = Vector3.zero; }
     }
 
     public static class SleepTimeout
