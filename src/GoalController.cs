@@ -199,7 +199,9 @@ public class GoalController : MonoBehaviour
 		{
 				shootingPawn.PawnAnimation.BackToNormal ();
 
+				// Both directions are picked, so taps wait for the next step.
 				gameController.IsGameInAnimation = true;
+				gameController.isTouchReady = false;
 
 				if (defendingPawn.tag == "Player1") {
 						Pl1ShootDirections.SetActive (false);

@@ -302,3 +302,20 @@ public class MatchPlayTests
         Assert.All(p.Game.Player2, t => Assert.True(t.GetComponent<Pawn>().isPlayable));
     }
 }
+
+public class SaveTests
+{
+    [Fact]
+    public void SaveOfTheLastPawnsShotLetsTheOtherSideRoll()
+    {
+        Play p = new Play(Play.Blue3Rolls6, prefs: Play.TutorialDone).StartMatch("HUvsHU", 2).Place("Blue2", "6.6");
+        p.Pawn("Blue1").isPlayable = p.Pawn("Blue3").isPlayable = false;
+        p.Roll();
+        Assert.Equal(6, p.Pawn("Blue2").diceNumber);
+        p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap DefendUpLeft", "wait 2", "tap TutorialText", "wait 3", "tap DefendUpLeft", "wait 5");
+        Assert.True(p.Pawn("Red1").ballIsMine);
+        Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player2 && p.Game.isReadyToRoll, 5));
+        p.Do("tap RollDices", "wait 1");
+        Assert.Equal(GameController.State.RollingDices, p.Game.GameState);
+    }
+}
