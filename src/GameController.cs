@@ -666,9 +666,10 @@ public class GameController : MonoBehaviour
                 tutorial.SetPawn(selectedPawn);
                 tutorial.Tut2Step1();
             }
-            else if (tutorial.IsTut3Step1Active)
+            else if (tutorial.IsTut3Step1Active && activePawns.Count > 1)
             {
-                // Needs at least two queued pawns, since the tutorial points at the second one.
+                // The tutorial points at the second queued pawn; with none, the hint waits for a
+                // later turn.
                 tutorial.SetPawn(activePawns[1]);
                 tutorial.Tut3Step1();
             }

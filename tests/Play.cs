@@ -57,6 +57,8 @@ public sealed class Play
         return this;
     }
 
+    readonly System.Random pick = new System.Random(0);
+
     public bool HumanTurn => Game.playerTurn == GameController.Players.Player1 ? !Game.isPlayer1AI : !Game.isPlayer2AI;
 
     /// <summary>Plays the human side for one step: rolls, moves to the first lit field, shoots, or picks a direction.</summary>
@@ -68,7 +70,7 @@ public sealed class Play
         {
             GoalController goals = Get<GoalController>();
             GameObject set = goals.Pl1ShootDirections.activeSelf ? goals.Pl1ShootDirections : goals.Pl2ShootDirections;
-            Do(set.activeSelf ? "tap " + set.transform.GetChild(0).name : "wait 0.1");
+            Do(set.activeSelf ? "tap " + set.transform.GetChild(pick.Next(4)).name : "wait 0.1");
         }
         else if (!HumanTurn) Do("wait 0.1");
         else if (game.isReadyToRoll && game.BtnRollDices.activeSelf) Do("tap RollDices");

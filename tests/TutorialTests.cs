@@ -59,6 +59,24 @@ public class TutorialTests
         Assert.False(off.IS_TUTORIAL_ACTIVE || off.IsTut4Step1Active || off.IsTut5Step1Active || off.IsTut6Step1Active || off.IsTut7Step1Active || off.IsTut8Step1Active);
     }
 
+    [Fact]
+    public void SwitchHintWaitsForATurnWithASecondPawn()
+    {
+        Play p = new Play(Play.Blue2Rolls6, prefs: "").StartMatch();
+        p.Pawn("Blue1").isPlayable = false;
+        p.Do("tap RollDices");
+        Assert.True(WaitForHint(p, "the die number"));
+        Dismiss(p);
+        Assert.True(WaitForHint(p, "to move the figure"));
+        Dismiss(p);
+        Assert.True(p.WaitFor(() => p.Game.isTouchReady, 10));
+        p.Do("tap " + GameController.selectedPawn.AiFields.MoveFields[0].name);
+        Assert.True(p.WaitFor(() => p.Game.isTouchReady && GameController.selectedPawn.name == "Blue3", 10));
+        Assert.Null(Hint(p));
+        Assert.True(p.Get<Tutorial>().IsTut3Step1Active);
+        Assert.False(p.Errors);
+    }
+
     const string Only = "IS_TUTORIAL_ACTIVE 0\nIsTut4Step1Active 0\n";
 
     [Fact]
