@@ -348,7 +348,7 @@ public class GameController : MonoBehaviour
             // An AI passer keeps playing once the pass animation ends.
             Invoke("continuePlaying", selectedPawn.MovementAnim.GetComponent<Animation>()["PassTheBall"].length);
         }
-        if (tutorial.IsTut4Step1Active)
+        if (tutorial.IsTut4Step1Active && !selectedPawn.IsAI)
         {
             tutorial.Tut4Step6();
 

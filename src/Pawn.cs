@@ -163,7 +163,7 @@ public class Pawn : MonoBehaviour {
                         forEachTra.GetComponent<Renderer>().enabled = false;
                     }
                 }
-                else if (tutorial.IsTut5Step1Active && i == diceNumber - 1 && forEachTra.childCount == 0 && IsAI == false) {
+                else if (tutorial.IsTut5Step1Active && isColliderOn && i == diceNumber - 1 && forEachTra.childCount == 0 && IsAI == false) {
                     forEachTra.GetComponent<Renderer>().material = null;
                     forEachTra.GetComponent<Renderer>().enabled = true;
                     forEachTra.gameObject.SetActive(false);

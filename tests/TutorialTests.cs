@@ -12,9 +12,11 @@ public class TutorialTests
     /// <summary>Taps the hint away once it has faded in.</summary>
     static void Dismiss(Play p) => p.Do("wait 1.2", "tap TutorialText", "wait 1.2");
 
-    static Play FirstHints(string prefsFile = null)
+    static Play FirstHints(string prefsFile = null, int seed = Play.Blue2Rolls6)
     {
-        Play p = new Play(Play.Blue2Rolls6, prefs: "", prefsFile: prefsFile).StartMatch();
+        Play p = new Play(seed, prefs: "", prefsFile: prefsFile).StartMatch();
+        // With seed 4, Blue1 (rolling 4) is the pawn switched from, and Red1 stands in its way up the column.
+        if (seed == Play.Blue3Rolls6) p.Place("Red1", "10.4");
         p.Do("tap RollDices");
         Assert.True(WaitForHint(p, "the die number"));
         Dismiss(p);
@@ -38,8 +40,12 @@ public class TutorialTests
     [Fact]
     public void DieMoveAndSwitchHintsEachWaitForATap()
     {
-        Play p = FirstHints();
+        Play p = FirstHints(seed: Play.Blue3Rolls6);
         Assert.Contains("IS_TUTORIAL_ACTIVE 0", File.ReadAllText(p.PrefsFile));
+        // The topic hints armed by the switch leave no field of the pawn switched from hidden.
+        while (Hint(p) != null) Dismiss(p);
+        Assert.True(p.WaitFor(() => p.Game.isTouchReady, 10));
+        Assert.All(Board.Fields.Values, f => Assert.True(f.gameObject.activeSelf, f.name));
         Assert.False(p.Errors);
     }
 
@@ -74,6 +80,19 @@ public class TutorialTests
         Assert.True(p.WaitFor(() => p.Game.isTouchReady && GameController.selectedPawn.name == "Blue3", 10));
         Assert.Null(Hint(p));
         Assert.True(p.Get<Tutorial>().IsTut3Step1Active);
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
+    public void AnAiPassLeavesThePassHintToTheHuman()
+    {
+        Play p = new Play(Play.AiPassesFirst, prefs: "IS_TUTORIAL_ACTIVE 0\nIsTut4Step1Active 1\n").StartMatch();
+        bool hint = false;
+        Assert.True(p.WaitFor(() => { hint |= Hint(p) != null; return p.Game.playerTurn == GameController.Players.Player1 && p.Game.isReadyToRoll; }, 60));
+        Assert.True(p.Get<BallController>().numberOfPases > 0);
+        Assert.False(hint);
+        Assert.True(p.Get<Tutorial>().IsTut4Step1Active);
+        Assert.False(p.Game.isTouchReady);
         Assert.False(p.Errors);
     }
 
