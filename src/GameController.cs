@@ -472,7 +472,11 @@ public class GameController : MonoBehaviour
     }
     void removeDice()
     {
-        activePawns[0].DiceModel.parent.gameObject.SetActive(false);
+        // The turn may have passed already, leaving no pawn queued.
+        if (activePawns.Count > 0)
+        {
+            activePawns[0].DiceModel.parent.gameObject.SetActive(false);
+        }
     }
 
     /// <summary>

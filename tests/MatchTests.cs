@@ -292,6 +292,18 @@ public class MatchPlayTests
     }
 
     [Fact]
+    public void TurnPassesWhenTheOnlyRolledPawnCannotMove()
+    {
+        Play p = new Play(Play.Blue2Rolls6).StartMatch("HUvsHU").Place("Blue1", "0.0").Place("Red1", "1.0").Place("Red3", "0.1");
+        p.Pawn("Blue2").isPlayable = p.Pawn("Blue3").isPlayable = false;
+        p.Do("tap RollDices");
+        Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player2, 10));
+        Assert.Empty(p.Pawn("Blue1").AiFields.MoveFields);
+        p.Do("wait 2");
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
     public void TurnSkipsASideWithNoPlayablePawn()
     {
         Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll();
