@@ -5,8 +5,6 @@ using Xunit;
 public class MatchTests
 {
 
-    static Transform Ball(Play p) => p.Get<BallController>().Ball;
-
     [Fact]
     public void NewMatchStartsFromTheCoinToss()
     {
@@ -15,7 +13,7 @@ public class MatchTests
         Assert.True(p.Game.isPlayer2AI && !p.Game.isPlayer1AI);
         Assert.Equal(new[] { "0", "0" }, new[] { p.Game.Pl1Score.text, p.Game.Pl2Score.text });
         Assert.Equal(new[] { "11.4", "9.7", "11.10", "5.4", "6.7", "5.10" }, p.Game.Player1.Concat(p.Game.Player2).Select(t => t.parent.name));
-        Assert.Same(p.Game.isPlayer1Ball ? p.Game.Player1[1] : p.Game.Player2[1], Ball(p).parent);
+        Assert.Same(p.Game.isPlayer1Ball ? p.Game.Player1[1] : p.Game.Player2[1], p.Ball.parent);
         Assert.Same(p.Find("GamePosition"), p.Find("BallMenu").parent);
         p.Do("wait 1.5");
         Assert.True(p.Find("CallMenu").GetComponent<Collider>().enabled);
@@ -104,8 +102,6 @@ public class MatchTests
 public class MatchPlayTests
 {
 
-    static Transform Ball(Play p) => p.Get<BallController>().Ball;
-
     static void FinishHumanTurn(Play p)
     {
         for (int i = 0; i < 600 && p.Game.playerTurn == GameController.Players.Player1 && !p.Game.IsWin; i++) p.HumanStep();
@@ -122,7 +118,7 @@ public class MatchPlayTests
         Assert.Equal("Kick", p.Material(red2.transform.parent.name));
         p.Do("tap " + red2.transform.parent.name, "wait 3");
         Assert.True(p.Pawn("Blue2").ballIsMine && !red2.ballIsMine);
-        Assert.Same(p.Find("Blue2"), Ball(p).parent);
+        Assert.Same(p.Find("Blue2"), p.Ball.parent);
         Assert.All(p.Game.Player1, t => Assert.True(t.GetComponent<Pawn>().IsAtacking));
         Assert.All(p.Game.Player2, t => Assert.False(t.GetComponent<Pawn>().IsAtacking));
         FinishHumanTurn(p);
@@ -148,10 +144,10 @@ public class MatchPlayTests
         Assert.False(ball.isSellected);
         Assert.Equal("Playable", p.Material(p.Pawn("Blue2").AiFields.MoveFields[0].name));
         p.Do("tap Blue2", "tap Blue1", "wait 2");
-        Assert.Same(p.Find("Blue1"), Ball(p).parent);
+        Assert.Same(p.Find("Blue1"), p.Ball.parent);
         Assert.True(p.Pawn("Blue1").ballIsMine && !p.Pawn("Blue2").ballIsMine);
         p.Do("tap Blue1", "tap Blue1", "tap Blue3", "wait 2");
-        Assert.Same(p.Find("Blue3"), Ball(p).parent);
+        Assert.Same(p.Find("Blue3"), p.Ball.parent);
         p.Do("tap Blue3", "tap Blue3", "wait 0.2");
         Assert.False(ball.isSellected);
         Assert.Equal(2, ball.numberOfPases);
@@ -187,7 +183,7 @@ public class MatchPlayTests
         Play save = ShootInHumanMatch("DefendUpLeft");
         Assert.True(save.Pawn("Red1").ballIsMine);
         Assert.Equal("0", save.Game.Pl1Score.text);
-        Assert.Same(save.Find("Red1"), Ball(save).parent);
+        Assert.Same(save.Find("Red1"), save.Ball.parent);
         Assert.NotEqual("Blue2", GameController.selectedPawn.name);
         // After a save the side plays on; a pause there resumes its move phase.
         save.Do("tap CallMenu", "wait 4", "tap GameContinue");
@@ -196,7 +192,7 @@ public class MatchPlayTests
         Assert.Equal("1", goal.Game.Pl1Score.text);
         Assert.True(goal.WaitFor(() => goal.Game.isReadyToRoll, 20));
         Assert.Equal("9.7", goal.Find("Blue2").parent.name);
-        Assert.Same(goal.Find("Red2"), Ball(goal).parent);
+        Assert.Same(goal.Find("Red2"), goal.Ball.parent);
         Assert.False(save.Errors || goal.Errors);
     }
 

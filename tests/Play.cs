@@ -30,6 +30,7 @@ public sealed class Play
     public GameController Game => Scripts.GetComponent<GameController>();
     public T Get<T>() where T : class => Scripts.GetComponent<T>();
     public Transform Find(string name) => Engine.Objects.First(o => o.name == name).transform;
+    public Transform Ball => Get<BallController>().Ball;
     public Pawn Pawn(string name) => Find(name).GetComponent<Pawn>();
 
     public Play Do(params string[] commands)
