@@ -151,6 +151,10 @@ public class GameController : MonoBehaviour
                 isTouchReady = true;
             }
         }
+        else if (GameState == State.ShootOnGoal)
+        {
+            isTouchReady = true;
+        }
 
     }
 

@@ -237,6 +237,15 @@ public class MatchPlayTests
     }
 
     [Fact]
+    public void PauseDuringTheDirectionPickResumesTheShot()
+    {
+        Play p = new Play(Play.Blue2Rolls3).StartMatch().Place("Blue2", "3.7").Roll();
+        p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap CallMenu", "wait 3", "tap GameContinue", "wait 3", "tap DefendUpLeft", "wait 5");
+        Assert.True(p.Game.Pl1Score.text == "1" || p.Pawn("Red1").ballIsMine);
+        Assert.False(p.Errors);
+    }
+
+    [Fact]
     public void CameraFollowsAndTheHudAndFiguresFaceTheViewer()
     {
         Play p = new Play(Play.Blue2Rolls6).StartMatch().Roll().Do("wait 1");
