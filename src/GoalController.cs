@@ -75,9 +75,13 @@ public class GoalController : MonoBehaviour
 				defendDirection = null;
 
 				// In multiplayer the directions come later from MultyAiShootOrDefendGoal or the
-				// cheat delay rather than from here.
+				// cheat delay rather than from here; the cheat delay runs only in the local
+				// player's turn, so an idle local keeper gets its dive after seven seconds.
 				if (gameController.IsMultyplayerGame) {
 						Invoke ("MultyAiShootOrDefendGoal", Random.Range (0f, 2f));
+						if (gameController.playerTurn != gameController.MyPlayer) {
+								Invoke ("CheatDelayShootOrDefendGoal", 7);
+						}
 						return;
 				}
 
@@ -348,6 +352,10 @@ public class GoalController : MonoBehaviour
 		//F this cheat delay
 		public void CheatDelayShootOrDefendGoal ()
 		{
+				// Once both directions are set the shot is on its way, and a late call picks nothing.
+				if (shootDirection != null && defendDirection != null) {
+						return;
+				}
 				if (gameController.playerTurn == gameController.MyPlayer) {
 						// When the local player has the turn the shot gets a random direction,
 						// otherwise the dive does.

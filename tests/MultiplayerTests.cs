@@ -39,4 +39,18 @@ public class MultiplayerTests
         Assert.True(Time.time > 10);
         Assert.False(p.Errors);
     }
+
+    [Fact]
+    public void IdleKeeperGetsADiveFromTheTimer()
+    {
+        Play p = new Play(Play.AiPassesFirst, multiplayer: true).StartMatch();
+        // The local player only rolls; the timer plays its pawns until the AI side shoots.
+        Assert.True(p.WaitFor(() =>
+        {
+            if (p.HumanTurn && p.Game.isReadyToRoll && p.Game.BtnRollDices.activeSelf) p.Do("tap RollDices");
+            return p.Game.GameState == GameController.State.ShootOnGoal && !p.HumanTurn;
+        }, 120));
+        Assert.True(p.WaitFor(() => p.Game.Pl2Score.text == "1" || p.Game.Player1.Any(t => t.GetComponent<Pawn>().ballIsMine), 10));
+        Assert.False(p.Errors);
+    }
 }
