@@ -58,11 +58,12 @@ public class WorldCup : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        // Start is shown only once a group has been picked, and it stays hidden while a world-cup
-        // game is still in progress unless we are returning from it.
+        // Start is shown only once a group has been picked and while a group round is left to
+        // play, and it stays hidden while a world-cup game is still in progress unless we are
+        // returning from it.
         if (!gameController.IsWorldCupGame || isReturnFromMatch)
         {
-            if (myGroup != null) 
+            if (myGroup != null && groupRound < 3) 
             {
                 StartGame.gameObject.SetActive(true);
             }

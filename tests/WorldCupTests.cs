@@ -57,4 +57,24 @@ public class WorldCupTests
             teams.OrderByDescending(t => t.Trans.localPosition.y).Select(t => t.Name));
         Assert.False(p.Errors);
     }
+
+    [Fact]
+    public void AfterThreeRoundsThePanelOffersMenuButNoStart()
+    {
+        Play p = PickBrazil();
+        WorldCup worldCup = p.Find("WorldCup").GetComponent<WorldCup>();
+        for (int round = 0; round < 3; round++)
+        {
+            Assert.True(worldCup.StartGame.gameObject.activeInHierarchy);
+            p.Do("tap StartGame");
+            Assert.True(p.WaitFor(() => p.Game.IsGameInProgress && !p.Game.IsGameInAnimation, 20));
+            for (int i = 0; i < 20000 && !p.Game.IsWin; i++) p.HumanStep();
+            p.Do("tap CallMenu", "wait 6");
+        }
+        Assert.False(worldCup.StartGame.gameObject.activeInHierarchy);
+        p.Do("tap Menu", "wait 1.5");
+        Assert.False(worldCup.gameObject.activeSelf);
+        Assert.True(p.Get<MainMenu>().isTouchReady && p.Find("NewGame").gameObject.activeSelf);
+        Assert.False(p.Errors);
+    }
 }
