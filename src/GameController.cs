@@ -604,9 +604,9 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Picks the first queued pawn. A pawn with no moves goes to the back of the queue, or ends the
-    /// turn when it is the last one.
+    /// turn when it is the last one or every queued pawn has been skipped in turn.
     /// </summary>
-    public void autoselectPawn(bool diceOnOff)
+    public void autoselectPawn(bool diceOnOff, int skipped = 0)
     {
         selectedPawn = activePawns[0];
         if (!diceOnOff)
@@ -616,17 +616,20 @@ public class GameController : MonoBehaviour
         selectedPawn.InitialiseFields(true);
         if (selectedPawn.AiFields.MoveFields.Count == 0)
         {
-            if (activePawns.Count == 1)
+            if (skipped == activePawns.Count - 1)
             {
-                activePawns.RemoveAt(0);
-                selectedPawn.RemoveFields();
+                foreach (Pawn p in activePawns)
+                {
+                    p.RemoveFields();
+                }
+                activePawns.Clear();
                 isPlayerFinishedTurn();
             }
             else
             {
                 activePawns.RemoveAt(0);
                 activePawns.Add(selectedPawn);
-                autoselectPawn(false);
+                autoselectPawn(false, skipped + 1);
             }
         }
         else

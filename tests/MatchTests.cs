@@ -297,7 +297,7 @@ public class MatchPlayTests
     }
 
     [Fact]
-    public void TurnPassesWhenTheOnlyRolledPawnCannotMove()
+    public void TurnPassesWhenNoRolledPawnCanMove()
     {
         Play p = new Play(Play.Blue2Rolls6).StartMatch("HUvsHU").Place("Blue1", "0.0").Place("Red1", "1.0").Place("Red3", "0.1");
         p.Pawn("Blue2").isPlayable = p.Pawn("Blue3").isPlayable = false;
@@ -305,6 +305,16 @@ public class MatchPlayTests
         Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player2, 10));
         Assert.Empty(p.Pawn("Blue1").AiFields.MoveFields);
         p.Do("wait 2");
+        Assert.False(p.Errors);
+
+        // Two rolled pawns, each rolling 1 and walled in: each is tried once, then the turn passes.
+        p = new Play(42).StartMatch("HUvsHU").Place("Blue1", "0.0").Place("Blue3", "1.0").Place("Red1", "0.1").Place("Red2", "2.0").Place("Red3", "1.1");
+        p.Pawn("Blue2").isPlayable = false;
+        p.Do("tap RollDices");
+        Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player2, 10));
+        Assert.Equal(new[] { 1, 1 }, new[] { p.Pawn("Blue1").diceNumber, p.Pawn("Blue3").diceNumber });
+        Assert.Empty(p.Pawn("Blue3").AiFields.MoveFields);
+        Assert.All(new[] { "0.1", "2.0", "1.1" }, f => Assert.Equal("hidden", p.Material(f)));
         Assert.False(p.Errors);
     }
 
