@@ -444,7 +444,8 @@ public class Pawn : MonoBehaviour {
     IEnumerator kickAnimation() {
         Transform traToMove = transform;
         Vector3 startPos = traToMove.position;
-        // Knocked back to a free square in the 3-square ring around its current square.
+        // Knocked back to a free square in the 3-square ring around its current square, or in the
+        // next ring out when that one has none.
         Transform endPos = findKickPos(transform.parent.name, 3);
         MovementAnim.GetComponent<Animation>()["Foul"].speed = 1;
         MovementAnim.GetComponent<Animation>().Play("Foul");
@@ -499,7 +500,8 @@ public class Pawn : MonoBehaviour {
     }
 
     /// <summary>
-    /// key is the square name "row.col". Only ranges 3 to 6 select a ring.
+    /// key is the square name "row.col". Only ranges 3 to 6 select a ring; an empty ring, or one with
+    /// no free square found, passes the search to the next ring, up to 6.
     /// </summary>
     Transform findKickPos(string key, int range) {
         Transform tra = null;
@@ -519,8 +521,8 @@ public class Pawn : MonoBehaviour {
         else if (range == 6) {
             possibleKickFields = board.dice6(row, col);
         }
-        if (possibleKickFields.Count == 0) {
-            findKickPos(key, range++);
+        if (possibleKickFields.Count == 0 && range < 6) {
+            return findKickPos(key, range + 1);
         }
         foreach (Transform tr in possibleKickFields) {
             if (board.Player1Goal.Contains(tr) == false && board.Player2Goal.Contains(tr) == false) {
@@ -536,7 +538,7 @@ public class Pawn : MonoBehaviour {
         int changeSide = 1;
         // Up to 18 casts backwards (-forward), looking for an empty square. Between casts the yaw
         // swings to alternate sides, widening each time: offsets -20, +20, -40, +40 and so on. If
-        // nothing is found, the result is null.
+        // nothing is found, the next ring is searched; after ring 6 the result is null.
         for (int i = 0; i < 18; i++) {
             RaycastHit hit;
             if (Physics.SphereCast(PawnCollider.position, 0.3f, -PawnCollider.forward, out hit, 10f, BoardLayer)) {
@@ -556,6 +558,9 @@ public class Pawn : MonoBehaviour {
         }
         foreach (Transform tr in possibleKickFields) {
             Destroy(tr.GetComponent<BoxCollider>());
+        }
+        if (tra == null && range < 6) {
+            return findKickPos(key, range + 1);
         }
         return tra;
     }
@@ -673,7 +678,7 @@ public class Pawn : MonoBehaviour {
 
     /// <summary>
     /// Computer defence. Tackle preference: 1 is the ball carrier (search stops there), 2 is
-    /// PawnToAtack, 3 is the first other opponent, 4 is the next one. The lowest key is chosen.
+    /// PawnToAtack, 3 is the first other opponent, 4 is any later one. The lowest key is chosen.
     /// </summary>
     public void AIdefend() {
         Pawn atacker = pawnWithTheBall();
@@ -688,7 +693,7 @@ public class Pawn : MonoBehaviour {
                     prefCount.Add(2, kickField);
                 }
                 else if (prefCount.ContainsKey(3)) {
-                    prefCount.Add(4, kickField);
+                    prefCount[4] = kickField;
                 }
                 else {
                     prefCount.Add(3, kickField);
@@ -749,7 +754,7 @@ public class Pawn : MonoBehaviour {
                     prefCount.Add(2, kickField);
                 }
                 else if (prefCount.ContainsKey(3)) {
-                    prefCount.Add(4, kickField);
+                    prefCount[4] = kickField;
                 }
                 else {
                     prefCount.Add(3, kickField);
@@ -798,7 +803,7 @@ public class Pawn : MonoBehaviour {
                     prefCount.Add(2, kickField);
                 }
                 else if (prefCount.ContainsKey(3)) {
-                    prefCount.Add(4, kickField);
+                    prefCount[4] = kickField;
                 }
                 else {
                     prefCount.Add(3, kickField);
