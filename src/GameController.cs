@@ -65,13 +65,14 @@ public class GameController : MonoBehaviour
     {
         IsMenuCalled = false;
 
+        // A resumed shot keeps the pawn colliders off, as DoShootOnGoal left them.
         foreach (var pwn in Player1)
         {
-            pwn.GetComponent<Pawn>().PawnCollider.GetComponent<Collider>().enabled = true;
+            pwn.GetComponent<Pawn>().PawnCollider.GetComponent<Collider>().enabled = isNewGame || GameState != State.ShootOnGoal;
         }
         foreach (var pwn in Player2)
         {
-            pwn.GetComponent<Pawn>().PawnCollider.GetComponent<Collider>().enabled = true;
+            pwn.GetComponent<Pawn>().PawnCollider.GetComponent<Collider>().enabled = isNewGame || GameState != State.ShootOnGoal;
         }
 
         

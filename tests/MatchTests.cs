@@ -239,8 +239,10 @@ public class MatchPlayTests
     [Fact]
     public void PauseDuringTheDirectionPickResumesTheShot()
     {
-        Play p = new Play(Play.Blue2Rolls3).StartMatch().Place("Blue2", "3.7").Roll();
-        p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap CallMenu", "wait 3", "tap GameContinue", "wait 3", "tap DefendUpLeft", "wait 5");
+        Play p = new Play(Play.Blue2Rolls3).StartMatch().Place("Blue2", "3.7").Place("Blue3", "2.5").Roll();
+        p.Do("tap 0.7", "wait 2", "tap TutorialText", "wait 3", "tap CallMenu", "wait 3", "tap GameContinue", "wait 3", "tap Blue3", "wait 1");
+        Assert.Equal("Blue2", GameController.selectedPawn.name);
+        p.Do("tap DefendUpLeft", "wait 5");
         Assert.True(p.Game.Pl1Score.text == "1" || p.Pawn("Red1").ballIsMine);
         Assert.False(p.Errors);
     }
