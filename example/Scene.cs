@@ -286,8 +286,7 @@ public class Scene
         Render(fadeFrame, "FadeFrame");
         fadeFrame.SetActive(false);
         tutorial.FadeFrame = fadeFrame;
-        // The topic hints 4 to 8 are armed by the game once the basic hints are done.
-        tutorial.IS_TUTORIAL_ACTIVE = true;
+        // The basic tutorial and the topic hints 4 to 8 are switched on by the game.
         tutorial.IsTut9Step1Active = tutorial.IsTut10Step1Active = true;
 
         GameObject rollDices = Make("RollDices", hud.transform, V(0, -4, 10), MenuTextLayer);

@@ -65,12 +65,13 @@ public class Tutorial : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// When a key is missing it is written as 1, but the field keeps its current value for this
-	/// run.
+	/// When a key is missing it is written as 1. The basic tutorial starts with it; hints 4 to 8
+	/// keep their current value for this run, as Tut3Step3 arms them once the basic hints are done.
 	/// </summary>
 	public void TutorialOn(){
 		if (!PlayerPrefs.HasKey ("IS_TUTORIAL_ACTIVE")) {
 			PlayerPrefs.SetInt ("IS_TUTORIAL_ACTIVE", 1);
+			IS_TUTORIAL_ACTIVE = true;
 		} else {
 			IS_TUTORIAL_ACTIVE = (PlayerPrefs.GetInt ("IS_TUTORIAL_ACTIVE") == 1);
 		}
