@@ -10,6 +10,7 @@ public class MyAdMob : MonoBehaviour {
 	readonly string AndroidAdMobId = "ca-app-pub-0000000000000000/0000000000";
 	readonly string AndroidVideoAd = "ca-app-pub-0000000000000000/0000000001";
 
+	readonly string IosAppId = "ca-app-pub-0000000000000000~0000000001";
 	readonly string IosAdMobId = "ca-app-pub-0000000000000000/0000000002";
 
 	void Start () {
@@ -21,9 +22,10 @@ public class MyAdMob : MonoBehaviour {
 		bannerView.Show ();
 
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
+		rewardBasedVideo.OnAdClosed += HandleVideoClosed;
 		rewardBasedVideo.LoadAd (request, AndroidVideoAd);
 		#else //iPhone
-		MobileAds.Initialize (IosAdMobId);
+		MobileAds.Initialize (IosAppId);
 		bannerView = new BannerView (IosAdMobId, AdSize.SmartBanner, AdPosition.Top);
 		AdRequest request = new AdRequest.Builder ().Build ();
 		bannerView.LoadAd (request);
@@ -33,10 +35,16 @@ public class MyAdMob : MonoBehaviour {
 
 	}
 
+	// Only the Android build has a video ad.
 	public void ShowVideoAd(){
-		if (rewardBasedVideo.IsLoaded ()) {
+		if (rewardBasedVideo != null && rewardBasedVideo.IsLoaded ()) {
 			rewardBasedVideo.Show ();
 		}
+	}
+
+	// A shown video is used up, so the next one is loaded when it closes.
+	void HandleVideoClosed(object sender, System.EventArgs args){
+		rewardBasedVideo.LoadAd (new AdRequest.Builder ().Build (), AndroidVideoAd);
 	}
 
 

@@ -65,7 +65,7 @@ public class MenuTests
     [Fact]
     public void MoreGamesShowsTheVideoAd()
     {
-        Play p = new Play().Do("wait 1.5", "tap MoreGames", "wait 0.1");
-        Assert.Contains("Ad: video", p.Output.ToString());
+        Play p = new Play().Do("wait 1.5", "tap MoreGames", "wait 1.5", "tap MoreGames", "wait 0.1");
+        Assert.Equal(2, p.Output.ToString().Split("Ad: video").Length - 1);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the mobile ad plugin's classes that the game uses: no ads are served; showing one prints a line naming its ad unit.
+// Stand-in for the mobile ad plugin's classes that the game uses: no ads are served; showing one prints a line naming its ad unit,
+// and a shown video must be loaded again.
 using System;
 using UnityEngine;
 
@@ -36,9 +37,17 @@ namespace GoogleMobileAds.Api
     {
         string adUnitId;
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public event EventHandler<EventArgs> OnAdClosed;
         public void LoadAd(AdRequest request, string adUnitId) { this.adUnitId = adUnitId; }
         public bool IsLoaded() => adUnitId != null;
-        public void Show() => MonoBehaviour.print("Ad: video " + adUnitId + " shown");
+
+        // A shown video is used up, and the stand-in's closes at once.
+        public void Show()
+        {
+            MonoBehaviour.print("Ad: video " + adUnitId + " shown");
+            adUnitId = null;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class CustomNativeEventArgs : EventArgs { }
