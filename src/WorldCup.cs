@@ -89,8 +89,8 @@ public class WorldCup : MonoBehaviour
 
         yield return new WaitForEndOfFrame();
 
-        // selectTeam is not started on this path, because each sortAnim restarts it once the
-        // standings have moved.
+        // selectTeam is not started on this path, because the last row's sortAnim restarts it
+        // once the standings have moved.
         if (isReturnFromMatch)
         {
             print("ovde");

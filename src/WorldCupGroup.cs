@@ -153,7 +153,10 @@ public class WorldCupGroup : MonoBehaviour
         }
 
         // The parent must carry WorldCup. selectTeam is started by name so it can later be stopped
-        // by name.
-        transform.parent.GetComponent<WorldCup>().StartCoroutine("selectTeam");
+        // by name, and only by the last row, so that one input loop runs.
+        if (tra == GroupTeams[GroupTeams.Count - 1].Trans)
+        {
+            transform.parent.GetComponent<WorldCup>().StartCoroutine("selectTeam");
+        }
     }
 }

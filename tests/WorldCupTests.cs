@@ -44,8 +44,11 @@ public class WorldCupTests
         Assert.Equal(1, p.Game.WiningGoals);
         for (int i = 0; i < 20000 && !p.Game.IsWin; i++) p.HumanStep();
         bool humanWon = (p.Game.isPlayer1AI ? p.Game.Pl2Score : p.Game.Pl1Score).text == "1";
+        int shown = p.Output.ToString().Length;
         p.Do("tap CallMenu", "wait 6");
         Assert.True(p.Find("WorldCup").gameObject.activeSelf);
+        // Once the rows have moved, one input loop listens.
+        Assert.Equal(1, p.Output.ToString().Substring(shown).Split("start st").Length - 1);
         Team[] teams = p.Find("GroupA").GetComponent<WorldCupGroup>().GroupTeams.ToArray();
         Team brazil = teams.First(t => t.Name == "Brazil"), mexico = teams.First(t => t.Name == "Mexico");
         Assert.Equal(humanWon ? 3 : 0, brazil.Points);
