@@ -12,7 +12,7 @@ public class BallController : MonoBehaviour
     public LayerMask				PawnLayer;
     private Transform				PawnCollider;
     private Dictionary<int, List<Transform>>	SelectedFields;
-    private Dictionary<Transform, Material>	rememberMaterial;
+    private Dictionary<Transform, Material>	rememberMaterial = new Dictionary<Transform, Material>();
     private Board					board;
     private Prefabs					prefabs;
     private SoundManager			soundManager;

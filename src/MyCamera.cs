@@ -24,6 +24,7 @@ public class MyCamera : MonoBehaviour {
 
 	public void MoveCamera(Vector3 pawnPos){
 		StopCoroutine ("cameraAnim");
+		StopCoroutine ("cameraAnimGoal");
 		StartCoroutine("cameraAnim", pawnPos);
 	}
 
@@ -59,7 +60,8 @@ public class MyCamera : MonoBehaviour {
 
 	public void MoveCameraGoal(Transform shootingPawn){
 		StopCoroutine ("cameraAnim");
-		StartCoroutine (cameraAnimGoal(shootingPawn));
+		StopCoroutine ("cameraAnimGoal");
+		StartCoroutine ("cameraAnimGoal", shootingPawn);
 	}
 
 	IEnumerator cameraAnimGoal(Transform shootingPawn){
