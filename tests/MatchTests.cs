@@ -310,7 +310,7 @@ public class MatchPlayTests
         Assert.False(p.Errors);
 
         // Two rolled pawns, each rolling 1 and walled in: each is tried once, then the turn passes.
-        p = new Play(42).StartMatch("HUvsHU").Place("Blue1", "0.0").Place("Blue3", "1.0").Place("Red1", "0.1").Place("Red2", "2.0").Place("Red3", "1.1");
+        p = new Play(Play.Blue1AndBlue3Roll1).StartMatch("HUvsHU").Place("Blue1", "0.0").Place("Blue3", "1.0").Place("Red1", "0.1").Place("Red2", "2.0").Place("Red3", "1.1");
         p.Pawn("Blue2").isPlayable = false;
         p.Do("tap RollDices");
         Assert.True(p.WaitFor(() => p.Game.playerTurn == GameController.Players.Player2, 10));

@@ -12,8 +12,9 @@ public sealed class Play
 
     // Seeds for HUvsAI. With 2 and 4 the coin gives Player1, the human side, the ball: with seed 2 Blue1,
     // Blue2 and Blue3 roll 1, 6 and 3; with seed 4 they roll 4, 3 and 6. With seed 1 the AI side has the ball
-    // and Blue2's first roll reaches its carrier; with seed 3 the AI side has the ball and passes it.
-    public const int Blue2Rolls6 = 2, Blue3Rolls6 = 4, Blue2Rolls3 = 4, Blue2CanTackleTheCarrier = 1, AiPassesFirst = 3;
+    // and Blue2's first roll reaches its carrier; with seed 3 the AI side has the ball and passes it. With seed 42
+    // Blue1 and Blue3 roll 1 when Blue2 does not roll.
+    public const int Blue2Rolls6 = 2, Blue3Rolls6 = 4, Blue2Rolls3 = 4, Blue2CanTackleTheCarrier = 1, AiPassesFirst = 3, Blue1AndBlue3Roll1 = 42;
 
     public const string TutorialDone = "IS_TUTORIAL_ACTIVE 0\nIsTut4Step1Active 0\nIsTut5Step1Active 0\nIsTut6Step1Active 0\nIsTut7Step1Active 0\nIsTut8Step1Active 0\n";
 
