@@ -46,7 +46,7 @@ public class GoalController : MonoBehaviour
 				shootingPawn = shtngPawn;
 
 				if (shtngPawn.transform.tag == "Player1") {
-						Pl2ShootDirections.gameObject.SetActive (true);
+						Pl2ShootDirections.SetActive (true);
 						ActiveShootDirections = new List<Transform> ();
 						foreach (Transform child in Pl2ShootDirections.transform) {
 								ActiveShootDirections.Add (child);
@@ -55,7 +55,7 @@ public class GoalController : MonoBehaviour
 						// closest to the goal at z = +10, since Player1 shoots at Player2's goal.
 						defendingPawn = getDefendingPawn (gameController.Player2, new Vector3 (0, 0, 10));
 				} else {
-						Pl1ShootDirections.gameObject.SetActive (true);
+						Pl1ShootDirections.SetActive (true);
 						ActiveShootDirections = new List<Transform> ();
 						foreach (Transform child in Pl1ShootDirections.transform) {
 								ActiveShootDirections.Add (child);
@@ -167,13 +167,13 @@ public class GoalController : MonoBehaviour
 						//Put goalies arms down
 						StartCoroutine (defendingPawn.Defend (defendDirection.name, transform.GetComponent<BallController> ().BallAnim.GetComponent<Animation> () ["ShootOnGoal"].length, true));
 
-						float x;
+						float flightTime;
 						if (defendDirection.name == "DefendUpLeft" || defendDirection.name == "DefendUpRight") {
-								// The fraction passed to the ball's Defend coroutine is 2/3 for
-								// high dives and 11/30 for low ones.
-								x = 2f / 3f;
+								// The ball's flight to the keeper takes 2/3 s for high dives and
+								// 11/30 s for low ones.
+								flightTime = 2f / 3f;
 						} else {
-								x = 11f / 30f;
+								flightTime = 11f / 30f;
 						}
 
 						Vector3 position;
@@ -185,7 +185,7 @@ public class GoalController : MonoBehaviour
 								position = new Vector3 (defendDirection.position.x, defendDirection.position.y, defendDirection.position.z + 1.2f);
 						}
 
-						StartCoroutine (transform.GetComponent<BallController> ().Defend (position, x, defendingPawn.MovementAnim));
+						StartCoroutine (transform.GetComponent<BallController> ().Defend (position, flightTime, defendingPawn.MovementAnim));
 
 				} else if (shootDirection != null && defendDirection != null && shootDirection != defendDirection) {
 						doShootOnGoal ();
@@ -303,16 +303,16 @@ public class GoalController : MonoBehaviour
 		}
 
 		//Find new field if problem (same fields).
-		private void findNewField (Transform problem, string field, int hmm)
+		private void findNewField (Transform problem, string field, int rowStep)
 		{
-				// Field names read "row.column"; for example "5.3" with hmm = -1 becomes "4.3".
+				// Field names read "row.column"; for example "5.3" with rowStep = -1 becomes "4.3".
 				string[] tmp = field.Split ('.');
-				string fieldMoved = (int.Parse (tmp [0]) + hmm).ToString () + "." + tmp [1];
+				string fieldMoved = (int.Parse (tmp [0]) + rowStep).ToString () + "." + tmp [1];
 
 				Transform newField = Board.Fields [fieldMoved];
-				Transform neNewField = null;
+				Transform pawnOnNewField = null;
 				if (newField.childCount > 0) {
-						neNewField = newField.GetChild (0);
+						pawnOnNewField = newField.GetChild (0);
 				}
 
 				problem.parent = newField;
@@ -320,8 +320,8 @@ public class GoalController : MonoBehaviour
 
 				// If the new field was taken, its old pawn is moved on in the same direction,
 				// chaining until a free field is found; a name missing from Board.Fields throws.
-				if (neNewField != null) {
-						findNewField (neNewField, newField.name, hmm);
+				if (pawnOnNewField != null) {
+						findNewField (pawnOnNewField, newField.name, rowStep);
 				}
 		}
 

@@ -366,7 +366,6 @@ public class Pawn : MonoBehaviour {
     /// occupied.
     /// </summary>
     IEnumerator MoveAnimation(string key, float time) {
-        Transform traToMove = transform;
         Transform endPos = Board.Fields[key];
         Vector3 from = transform.position;
         transform.LookAt(endPos);
@@ -384,14 +383,14 @@ public class Pawn : MonoBehaviour {
         // step overshoots 1, so the position is snapped to the end once the hop animation
         // finishes.
         while (step <= 1.0f) {
-            traToMove.position = Vector3.Lerp(from, endPos.position, step);
+            transform.position = Vector3.Lerp(from, endPos.position, step);
             step += Time.deltaTime / time;
             yield return null;
         }
         while (MovementAnim.GetComponent<Animation>().isPlaying) {
             yield return null;
         }
-        traToMove.position = endPos.position;
+        transform.position = endPos.position;
         RemoveFields();
         // GetChild(0) is still the tackled pawn here. If it held the ball, the ball moves to this
         // pawn and both sides' attack roles are recomputed.
@@ -403,13 +402,13 @@ public class Pawn : MonoBehaviour {
                 Ball.parent.localEulerAngles = Vector3.zero;
                 SetUpAIBehavior();
             }
-            traToMove.parent = endPos;
+            transform.parent = endPos;
             kickedPawn.PawnAnimation.Kick();
             // The turn is not ended here. The tackled pawn's kickAnimation ends it after it lands.
             kickedPawn.Kick();
         }
         else {
-            traToMove.parent = endPos;
+            transform.parent = endPos;
             gameController.isPlayerFinishedTurn();
         }
     }
@@ -442,8 +441,7 @@ public class Pawn : MonoBehaviour {
     }
 
     IEnumerator kickAnimation() {
-        Transform traToMove = transform;
-        Vector3 startPos = traToMove.position;
+        Vector3 startPos = transform.position;
         // Knocked back to a free square in the 3-square ring around its current square, or in the
         // next ring out when that one has none.
         Transform endPos = findKickPos(transform.parent.name, 3);
@@ -452,13 +450,13 @@ public class Pawn : MonoBehaviour {
 
         float step = 0.0f, animTime = 0.75f;
         while (step <= 1.0f) {
-            traToMove.position = Vector3.Lerp(startPos, endPos.position, step);
+            transform.position = Vector3.Lerp(startPos, endPos.position, step);
             yield return null;
             step += Time.deltaTime / animTime;
         }
 
-        traToMove.position = endPos.position;
-        traToMove.parent = endPos;
+        transform.position = endPos.position;
+        transform.parent = endPos;
         soundManager.PlaySound(soundManager.Kick, Random.Range(0.2f, 1f));
         // FoulRoll is stopped before it is started, so only one roll loop runs. Both use the
         // string name, which StopCoroutine by name requires.
@@ -713,10 +711,10 @@ public class Pawn : MonoBehaviour {
     /// <summary>
     /// Computer attack. With the ball and no shot available, it passes to a teammate who has no
     /// tackle option and whose best next square is closer to goal than this pawn's own.
-    /// supposedDefender is the ball carrier, null if nobody has the ball.
+    /// ballCarrier is null if nobody has the ball.
     /// </summary>
     public void AIatack() {
-        Pawn supposedDefender = pawnWithTheBall();
+        Pawn ballCarrier = pawnWithTheBall();
         if (ballIsMine && AiFields.GoalField == null) {
             BallController ballController = scripts.GetComponent<BallController>();
             ballController.InitializeBall(6);
@@ -737,8 +735,8 @@ public class Pawn : MonoBehaviour {
                 }
                 if (pawnField != null) {
                     gameController.PassTheBall(pawnField.name);
-                    // Blocks the "chase the defender" branch on the next call. The flag is cleared
-                    // at the end of every call that does not pass.
+                    // Blocks the "go toward the ball carrier" branch on the next call. The flag is
+                    // cleared at the end of every call that does not pass.
                     isJustPassedTheBall = true;
                     return;
                 }
@@ -763,8 +761,8 @@ public class Pawn : MonoBehaviour {
             List<int> keys = new List<int>(prefCount.Keys);
             gameController.MovePawn(prefCount[Mathf.Min(keys.ToArray())].name);
         }
-        else if (Vector3.Distance(transform.position, AIAtackGoal.position) < Vector3.Distance(supposedDefender.transform.position, AIAtackGoal.position) && isJustPassedTheBall == false) {
-            goAsCloseAsPosible(supposedDefender.transform);
+        else if (Vector3.Distance(transform.position, AIAtackGoal.position) < Vector3.Distance(ballCarrier.transform.position, AIAtackGoal.position) && isJustPassedTheBall == false) {
+            goAsCloseAsPosible(ballCarrier.transform);
         }
         else { goAsCloseAsPosible(AIAtackGoal); }
         isJustPassedTheBall = false;
@@ -831,7 +829,6 @@ public class Pawn : MonoBehaviour {
     /// Returns null when no pawn on either side has the ball.
     /// </summary>
     Pawn pawnWithTheBall() {
-        Pawn supposedDefender = null;
         foreach (Transform item in gameController.Player1) {
             if (item.GetComponent<Pawn>().ballIsMine) {
                 return item.GetComponent<Pawn>();
@@ -842,7 +839,7 @@ public class Pawn : MonoBehaviour {
                 return item.GetComponent<Pawn>();
             }
         }
-        return supposedDefender;
+        return null;
     }
 
     /// <summary>

@@ -305,23 +305,23 @@ public class WorldCup : MonoBehaviour
                 others.Add(t);
         }
 
-        // Simulates the other pairing. The winner scores 2 and the loser scores g1, which is 0 or
-        // 1 (exclusive max), so the result is 2-0 or 2-1.
-        int g1 = Random.Range(0, 2);
+        // Simulates the other pairing. The winner scores 2 and the loser scores loserGoals, which
+        // is 0 or 1 (exclusive max), so the result is 2-0 or 2-1.
+        int loserGoals = Random.Range(0, 2);
         if (Random.Range(0, 2) == 0)
         {
             others[0].Points += 3;
             others[0].GoalsPlus += 2;
-            others[0].GoalsMinus += g1;
-            others[1].GoalsPlus += g1;
+            others[0].GoalsMinus += loserGoals;
+            others[1].GoalsPlus += loserGoals;
             others[1].GoalsMinus += 2;
         }
         else
         {
             others[1].Points += 3;
             others[1].GoalsPlus += 2;
-            others[1].GoalsMinus += g1;
-            others[0].GoalsPlus += g1;
+            others[1].GoalsMinus += loserGoals;
+            others[0].GoalsPlus += loserGoals;
             others[0].GoalsMinus += 2;
         }
         // Incremented last so the next playGame faces the next opponent.

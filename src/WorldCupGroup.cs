@@ -72,9 +72,9 @@ public class WorldCupGroup : MonoBehaviour
 
         // Colliders are turned off after the move so a standings row can no longer be hit as a
         // team pick.
-        foreach (var tra in GroupTeams)
+        foreach (var team in GroupTeams)
         {
-            tra.Trans.GetComponent<Collider>().enabled = false;
+            team.Trans.GetComponent<Collider>().enabled = false;
 
         }
     }
@@ -126,10 +126,9 @@ public class WorldCupGroup : MonoBehaviour
         // above 3 pts 2:2.
         GroupTeams = GroupTeams.OrderByDescending(o => o.Points).ThenByDescending(i => i.GoalsPlus).ThenBy(p => p.GoalsMinus).ToList();
 
-        List<Team> positions = new List<Team>(GroupTeams);
         // Snapshot of the current rows top to bottom by y. The i-th ranked team moves to the i-th
         // highest slot.
-        positions = positions.OrderByDescending(o => o.Trans.localPosition.y).ToList();
+        List<Team> positions = GroupTeams.OrderByDescending(o => o.Trans.localPosition.y).ToList();
 
 
 
