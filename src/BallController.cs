@@ -31,7 +31,7 @@ public class BallController : MonoBehaviour
         {
             // Every clip on BallAnim plays at the game's AnimationSpeed, so waits on isPlaying
             // scale with it.
-            state.speed = (float)transform.GetComponent<GameController>().AnimationSpeed;
+            state.speed = transform.GetComponent<GameController>().AnimationSpeed;
         }
     }
 

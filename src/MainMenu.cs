@@ -323,7 +323,7 @@ public class MainMenu : MonoBehaviour {
 		CameraMenu.transform.rotation = Quaternion.Euler(0f,-90f,0f);
 		CameraMenu.enabled = true;
 		BallMenu.Find ("BestBall").gameObject.layer = 12;
-		(BallMenu.Find ("BestBall").GetComponent<Collider>()).enabled = true;
+		BallMenu.Find ("BestBall").GetComponent<Collider>().enabled = true;
 		//restore ball position and rotation
 		tra.position = Rotor.position;
 		tra.rotation = Quaternion.identity;

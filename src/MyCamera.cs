@@ -73,20 +73,20 @@ public class MyCamera : MonoBehaviour {
 		// The tag picks the side, and a positive x picks that side's second shot camera.
 		if (shootingPawn.tag == "Player1") {
 			if (shootingPawn.position.x > 0) {
-				endPos = Pl1ShootCamera2.position;;
+				endPos = Pl1ShootCamera2.position;
 				endRot = Pl1ShootCamera2.rotation;
 
 			} else {
-				endPos = Pl1ShootCamera1.position;;
+				endPos = Pl1ShootCamera1.position;
 				endRot = Pl1ShootCamera1.rotation;
 			}
 		} else {
 			if (shootingPawn.position.x > 0) {
-				endPos = Pl2ShootCamera2.position;;
+				endPos = Pl2ShootCamera2.position;
 				endRot = Pl2ShootCamera2.rotation;
 
 			} else {
-				endPos = Pl2ShootCamera1.position;;
+				endPos = Pl2ShootCamera1.position;
 				endRot = Pl2ShootCamera1.rotation;
 			}
 		}

@@ -28,14 +28,14 @@ public class PawnShadow : MonoBehaviour {
 
 		if (Physics.Raycast (LightSource.position, LightSource.forward, out rayHit, 200f, TerrainLayer)) {
 			// Height is 0.01, just above ground level.
-			tra.position = new Vector3 (rayHit.point.x, 10f * 0.001f, rayHit.point.z);
+			tra.position = new Vector3 (rayHit.point.x, 0.01f, rayHit.point.z);
 		}
 
 		// The second hit only sets facing; on a miss the previous rotation stays.
 		LightSource.LookAt (SecondPoint);
 		if (Physics.Raycast (LightSource.position, LightSource.forward, out rayHit, 200f, TerrainLayer)) {
 
-			tra.LookAt (new Vector3 (rayHit.point.x, 10f * 0.001f, rayHit.point.z));
+			tra.LookAt (new Vector3 (rayHit.point.x, 0.01f, rayHit.point.z));
 		}	
 	}
 }
